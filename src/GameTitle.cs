@@ -10,6 +10,17 @@ using System;
 
 using EasyMotion2D;
 
+/// <summary>
+/// The title's states: the press-any-key prompt, the main panel, help, and leaving for the lobby.
+/// </summary>
+public enum STATE_TITLE
+{
+	TITLE,
+	TITLE_TO_LOBBY,
+	HELP,
+	TITLE_TO_GAME,
+}
+
 public class GameTitle : MonoBehaviour 
 {
 	public UIImageButton	m_startgame;
