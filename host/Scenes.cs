@@ -111,8 +111,8 @@ namespace Host
 			title.m_bgm = Music("title_bgm");
 
 			title.m_panel_main = Panel("PanelMain");
-			title.m_subject = Obj("Subject", title.m_panel_main.gameObject);
-			title.m_pressanykey = Obj("PressAnyKey", title.m_panel_main.gameObject);
+			title.m_subject = Obj("Subject");
+			title.m_pressanykey = Obj("PressAnyKey");
 			title.m_startgame = Button<GameTitleButton>("butStartGame", title.m_panel_main);
 			title.m_option = Button<GameTitleButton>("butOption", title.m_panel_main);
 

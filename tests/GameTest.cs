@@ -20,6 +20,9 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(output);
 		File.Delete(PlayerPrefs.File);
 		if (Directory.Exists("device")) Directory.Delete("device", true);
+		Engine.Reset();
+		define.Instance.read_option();
+		define.Instance.read_information();
 	}
 
 	public void Dispose() { Console.SetOut(console); }
