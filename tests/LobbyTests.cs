@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -126,5 +127,22 @@ public class LobbyTests : GameTest
 		PlayerPrefs.SetInt("ispurchase", 1);
 		Lobby(0);
 		Assert.False(AdvertisementHandler.shown);
+	}
+
+	[Fact]
+	public void PricesFollowTheLevelsAndTheTopLevelsAreRefused()
+	{
+		foreach (var s in new[] { ("upgradGunLv0", 31), ("upgradGunLv1", 2), ("upgradGunLv2", 1), ("upgradGunLv4", 4),
+			("bombcount", 99), ("upgradStateLv0", 3), ("upgradStateLv1", 2), ("upgradStateLv2", 2) })
+			PlayerPrefs.SetInt(s.Item1, s.Item2);
+		Lobby(1000000);
+		Run("click butUpgrad", "wait 0.1");
+		Assert.Equal(new[] { "6100", "400", "300", "8000", "2000", "3000" }, Enumerable.Range(0, 6).Select(i => Text("PriceWeapon" + i)));
+		Run("click butPassive", "wait 0.1");
+		Assert.Equal(new[] { "900", "400", "20000", "10000" }, Enumerable.Range(0, 4).Select(i => Text("PricePassive" + i)));
+		Printed();
+		Run("click butWeapon", "click butUpgradWeapon00", "click butUpgradWeapon05");
+		Assert.Equal("sound lobby4\nsound lobby4\n", Printed().Replace("\r", ""));
+		Assert.Equal(1000000, define._coin);
 	}
 }

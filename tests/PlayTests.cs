@@ -36,6 +36,8 @@ public class PlayTests : PlayTest
 		Assert.Contains("sound mob1", Printed());
 		Assert.Equal("1 1 11", Result());
 		Assert.NotEqual(Quaternion.identity, GameObject.FindWithTag("Player").transform.rotation);
+		Run("lift", "touch 100 300", "wait 0.04", "drag 400 400", "wait 0.04");
+		Assert.Equal(new Vector3(460, -20, 0), Guns.m_target.transform.position);
 	}
 
 	[Fact]
@@ -146,6 +148,7 @@ public class PlayTests : PlayTest
 		Play(10, ("mhp", 100000));
 		Game.Wait(3.1f);
 		GEnemy boss = Alive().Single(e => e.m_bosstype == 1);
+		Run("click butBomb", "wait 0.6");
 		Assert.Equal(220, boss.m_chp);
 		WaitFor(() => Shown("bosstargeting"), 8);
 		Game.Wait(3.1f);
