@@ -45,7 +45,7 @@ namespace Host
 			{
 				case "wait": Wait(number(1)); break;
 				case "touch":
-					Engine.touches.Add(new Touch { fingerId = Engine.touches.Count, position = new Vector2(number(1), number(2)), phase = TouchPhase.Began });
+					Engine.touches.Add(new Touch { position = new Vector2(number(1), number(2)), phase = TouchPhase.Began });
 					break;
 				case "drag":
 					if (Engine.touches.Count == 0) { Console.WriteLine("no finger down"); break; }

@@ -41,8 +41,7 @@ public class PlayRuleTests : PlayTest
 	public void ClosingTheResultAfterTheLastStageGoesToTheEnding()
 	{
 		Play(101);
-		WaitFor(() => Mobs().Length == 7, 20);
-		Run("click butBomb");
+		BombWhen(7, 20);
 		WaitFor(() => Shown("PanelResult"), 10);
 		Run("click butCloseResult", "wait 1.6");
 		Assert.Equal(4, Engine.level);

@@ -39,6 +39,13 @@ public abstract class PlayTest : GameTest
 		Run("touch 100 300", "wait 0.04", string.Format(CultureInfo.InvariantCulture, "drag {0} {1}", (x - t.x) / 2, (y - t.y) / 2), "wait 0.04");
 	}
 
+	/// <summary>Once that many mobs are on the field, a bomb.</summary>
+	protected static void BombWhen(int mobs, float seconds = 40)
+	{
+		WaitFor(() => Mobs().Length == mobs, seconds);
+		Run("click butBomb");
+	}
+
 	/// <summary>Holds a finger on the fire area and presses the fire button.</summary>
 	protected static void Fire() { Run("touch 800 50", "click ButtonShootGun"); }
 

@@ -81,8 +81,7 @@ public class PlayTests : PlayTest
 	public void BombSpendsOneAndDeals500ToEveryMob()
 	{
 		Play(1);
-		WaitFor(() => Mobs().Length == 2);
-		Run("click butBomb");
+		BombWhen(2);
 		Assert.Equal("1", Text("BombLabel"));
 		Game.Wait(0.6f);
 		Assert.Empty(Alive());
@@ -174,13 +173,11 @@ public class PlayTests : PlayTest
 	public void AnEmptiedRushStageWarnsAndSpawnsItsRushRowForHalfGold()
 	{
 		Play(5);
-		WaitFor(() => Mobs().Length == 6, 40);
-		Run("click butBomb");
+		BombWhen(6);
 		WaitFor(() => Shown("warning"), 5);
 		Assert.Contains("sound play8", Printed());
 		Game.Wait(2.1f);
-		WaitFor(() => Mobs().Length == 7, 10);
-		Run("click butBomb");
+		BombWhen(7, 10);
 		WaitFor(() => Shown("PanelResult"), 10);
 		Assert.Equal("13 0 114", Text("Kills") + " " + Text("HeadKills") + " " + Text("Gold"));
 	}
@@ -189,8 +186,7 @@ public class PlayTests : PlayTest
 	public void ClearShowsTheResultAndClosingPaysUnlocksSavesAndReturnsToLobby()
 	{
 		Play(1);
-		WaitFor(() => Mobs().Length == 5, 40);
-		Run("click butBomb");
+		BombWhen(5);
 		WaitFor(() => Shown("anim_clear"), 5);
 		Assert.False(Shown("PanelResult"));
 		Game.Wait(2.1f);
