@@ -14,7 +14,7 @@ namespace Host
 		public static void Register()
 		{
 			Engine.LevelBuilder = Build;
-			Engine.Build(Prefabs);
+			Prefabs();
 		}
 
 		static void Build(int level)
