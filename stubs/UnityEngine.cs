@@ -390,16 +390,22 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
 		/// <summary>Builds objects as a scene holds them: Awake runs once all of them are set up.</summary>
-		public static void Build(Action build)
+		public static void Build(Action build) { Deferred(() => { build(); return 0; }); }
+
+		/// <summary>Holds back Awake for the components made by make until it returns; nested, they join the outer wait.</summary>
+		static T Deferred<T>(Func<T> make)
 		{
+			List<Component> outer = sleeping;
 			sleeping = new List<Component>();
-			try { build(); }
+			T made;
+			try { made = make(); }
 			finally
 			{
 				List<Component> wake = sleeping;
-				sleeping = null;
-				foreach (Component c in wake) if (!c.destroyed && !c.gameObject.asset) Call(c, "Awake", null);
+				sleeping = outer;
+				foreach (Component c in wake) if (!c.destroyed) Awaken(c);
 			}
+			return made;
 		}
 
 		/// <summary>Takes an object out of the scene as the prefab loaded from path; it never wakes.</summary>
@@ -449,13 +455,7 @@ namespace UnityEngine
 
 		internal static GameObject Clone(GameObject original, Transform parent)
 		{
-			List<Component> outer = sleeping;
-			sleeping = new List<Component>();
-			GameObject copy = Copy(original, parent, original.name + "(Clone)");
-			List<Component> wake = sleeping;
-			sleeping = outer;
-			foreach (Component c in wake) Awaken(c);
-			return copy;
+			return Deferred(() => Copy(original, parent, original.name + "(Clone)"));
 		}
 
 		static GameObject Copy(GameObject original, Transform parent, string name)
