@@ -555,8 +555,12 @@ namespace UnityEngine
 				touches[i] = t;
 			}
 			mouseUp = false;
-			foreach (GameObject go in toDestroy.ToArray()) Kill(go);
-			toDestroy.Clear();
+			while (toDestroy.Count > 0)
+			{
+				GameObject[] dying = toDestroy.ToArray();
+				toDestroy.Clear();
+				foreach (GameObject go in dying) Kill(go);
+			}
 			if (pendingLevel >= 0)
 			{
 				level = pendingLevel;
