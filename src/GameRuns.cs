@@ -594,8 +594,8 @@ public class GameRuns: MonoBehaviour
 	}
 	/// <summary>
 	/// Acts only in state 2: it adds gold to saved coins, saves, and moves to state 3 so a second
-	/// click does nothing. It then loads level 2, or after the last stage sets _stageno to 99 and
-	/// loads level 4.
+	/// click does nothing. It then loads level 2, or after the last stage sets _stageno to 99, saves
+	/// again and loads level 4.
 	/// </summary>
 	void onClickCloseResult()
 	{
@@ -614,6 +614,7 @@ public class GameRuns: MonoBehaviour
 			else 
 			{
 				define._stageno = 99;
+				define.Instance.save_information ();
 				AutoFade.LoadLevel (4, 1.5f, 1.5f, Color.black);
 			}
 		}

@@ -40,11 +40,12 @@ public class PlayRuleTests : PlayTest
 	[Fact]
 	public void ClosingTheResultAfterTheLastStageGoesToTheEnding()
 	{
-		Play(101);
-		BombWhen(7, 20);
-		WaitFor(() => Shown("PanelResult"), 10);
+		Play(100, ("mhp", 100000));
+		WaitFor(() => Alive().Any(e => e.m_bosstype == 1), 10);
+		ShootBossTargets(Alive().Single(e => e.m_bosstype == 1), 8);
+		WaitFor(() => Shown("PanelResult"), 15);
 		Run("click butCloseResult", "wait 1.6");
 		Assert.Equal(4, Engine.level);
-		Assert.Equal(100, PlayerPrefs.GetInt("stageno", 0));
+		Assert.Equal(99, PlayerPrefs.GetInt("stageno", 0));
 	}
 }

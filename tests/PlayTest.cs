@@ -46,6 +46,21 @@ public abstract class PlayTest : GameTest
 		Run("click butBomb");
 	}
 
+	/// <summary>Shoots each target the boss raises, at most the given number of them, until it dies.</summary>
+	protected static void ShootBossTargets(GEnemy boss, int targets)
+	{
+		for (int i = 0; i < targets && boss.m_chp > 0; i++)
+		{
+			WaitFor(() => Shown("bosstargeting") || boss.m_chp == 0, 10);
+			if (boss.m_chp == 0) break;
+			Vector3 t = Game.Find("bosstargeting").transform.position;
+			Aim(t.x, t.y);
+			Fire();
+			WaitFor(() => !Shown("bosstargeting"), 3);
+			Run("lift", "wait 0.1", "click butReload", "wait 0.7");
+		}
+	}
+
 	/// <summary>Holds a finger on the fire area and presses the fire button.</summary>
 	protected static void Fire() { Run("touch 800 50", "click ButtonShootGun"); }
 

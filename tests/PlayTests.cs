@@ -153,17 +153,7 @@ public class PlayTests : PlayTest
 		Game.Wait(3.1f);
 		Assert.False(Shown("bosstargeting"));
 		Assert.Equal("M06attack1", boss.GetComponent<EasyMotion2D.SpriteAnimation>().playingClip);
-		for (int i = 0; i < 6 && boss.m_chp > 0; i++)
-		{
-			WaitFor(() => Shown("bosstargeting") || boss.m_chp == 0, 10);
-			if (boss.m_chp == 0) break;
-			Vector3 t = Game.Find("bosstargeting").transform.position;
-			Aim(t.x, t.y);
-
-			Fire();
-			WaitFor(() => !Shown("bosstargeting"), 3);
-			Run("lift", "wait 0.1", "click butReload", "wait 0.7");
-		}
+		ShootBossTargets(boss, 6);
 		Assert.Equal(0, boss.m_chp);
 		WaitFor(() => Shown("PanelResult"), 15);
 		Assert.True(Shown("PanelResult"));
