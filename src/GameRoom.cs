@@ -242,6 +242,7 @@ public class GameRoom : MonoBehaviour {
 		set_ngui_active(m_panel[1].gameObject, true);
 		set_ngui_active(m_panel[2].gameObject, false);
 		set_ngui_active(m_panel[4].gameObject, true);
+		m_previdx = 0;
 		
 		set_upgradeWeapon_display();
 	}

@@ -110,7 +110,10 @@ public class LobbyTests : GameTest
 		Run("click butUpgrad", "click butPassive", "click butGetMore", "click butBackCash");
 		Assert.True(Shown("PanelPassive") && Shown("PanelTabs"));
 		Assert.False(Shown("PanelShop"));
-		Run("click butBackPassive", "click butBackMain", "wait 1.6");
+		Run("click butBackPassive", "click butUpgrad", "click butGetMore", "click butBackCash");
+		Assert.True(Shown("PanelWeapon"));
+		Assert.False(Shown("PanelPassive") || Shown("PanelShop"));
+		Run("click butBackWeapon", "click butBackMain", "wait 1.6");
 		Assert.Equal(1, Engine.level);
 	}
 
