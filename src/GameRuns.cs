@@ -593,16 +593,15 @@ public class GameRuns: MonoBehaviour
 		AutoFade.LoadLevel (1, 1.5f, 1.5f, Color.black);
 	}
 	/// <summary>
-	/// Acts only in state 2: it adds gold to saved coins, saves, and moves to state 3 so a second
-	/// click does nothing. It then loads level 2, or after the last stage sets _stageno to 99, saves
-	/// again and loads level 4.
+	/// Acts only in state 2: it adds gold to saved coins and moves to state 3 so a second click
+	/// does nothing. It then loads level 2, or after the last stage sets _stageno to 99 and loads
+	/// level 4, and saves.
 	/// </summary>
 	void onClickCloseResult()
 	{
 		if(m_state == 2)
 		{
 			define._coin+=this.m_goldno;
-			define.Instance.save_information ();
 			define.Instance.PlayWave(this.audio,this.m_snd[3]);
 			m_state = 3;
 			m_player.SendMessage ("set_state", m_state,SendMessageOptions.DontRequireReceiver);
@@ -614,9 +613,9 @@ public class GameRuns: MonoBehaviour
 			else 
 			{
 				define._stageno = 99;
-				define.Instance.save_information ();
 				AutoFade.LoadLevel (4, 1.5f, 1.5f, Color.black);
 			}
+			define.Instance.save_information ();
 		}
 	}
 	void onClickBomb()
