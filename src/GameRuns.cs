@@ -341,7 +341,7 @@ public class GameRuns: MonoBehaviour
 						GEnemy cnt =prefabcnt.GetComponent<GEnemy>();
 						cnt.create_client(kind,19999,0);
 						cnt.m_atk = (int)(this.m_mobs[kind].atk * this.m_regen.atkup);
-						cnt.m_chp = cnt.m_mhp = this.m_mobs[kind].chp;
+						cnt.m_chp = cnt.m_mhp = (int)(this.m_mobs[kind].chp * this.m_regen.chpup);
 						cnt.m_speed = this.m_mobs[kind].movespeed;
 					}
 				}

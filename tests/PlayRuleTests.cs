@@ -42,7 +42,7 @@ public class PlayRuleTests : PlayTest
 	{
 		Play(100, ("mhp", 100000));
 		WaitFor(() => Alive().Any(e => e.m_bosstype == 1), 10);
-		ShootBossTargets(Alive().Single(e => e.m_bosstype == 1), 8);
+		ShootBossTargets(Alive().Single(e => e.m_bosstype == 1), 20);
 		WaitFor(() => Shown("PanelResult"), 15);
 		Run("click butCloseResult", "wait 1.6");
 		Assert.Equal(4, Engine.level);

@@ -148,7 +148,7 @@ public class PlayTests : PlayTest
 		Game.Wait(3.1f);
 		GEnemy boss = Alive().Single(e => e.m_bosstype == 1);
 		Run("click butBomb", "wait 0.6");
-		Assert.Equal(220, boss.m_chp);
+		Assert.Equal((int)(220 * 1.27f), boss.m_chp);
 		WaitFor(() => Shown("bosstargeting"), 8);
 		Game.Wait(3.1f);
 		Assert.False(Shown("bosstargeting"));
