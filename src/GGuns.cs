@@ -211,6 +211,7 @@ public class GGuns : MonoBehaviour
 		    // Refills the new gun's magazine from the reserve right away, with no reload
 		    // animation.
 		    EndRelode(null);
+		    set_labeltext();
 		    for (int i = 0; i < 5; i++)
 		    {
 			    m_butSwap[i].gameObject.SetActiveRecursively((int)m_type == i ? true : false);
