@@ -17,7 +17,7 @@ public class GameRuns: MonoBehaviour
 {
 	/// <summary>
 	/// Id counter handed to create_client for each regular mob. It is static, so it carries over
-	/// scene loads, and it wraps back to 11 once it reaches 20000. The boss always gets id 19999.
+	/// scene loads, and it wraps back to 11 before it reaches 19999, the id the boss always gets.
 	/// </summary>
 	static private int m_enemycount = 11;
 
@@ -205,7 +205,7 @@ public class GameRuns: MonoBehaviour
 			cnt.m_chp = cnt.m_mhp = (int)(this.m_mobs[kind].chp * this.m_regen.chpup);
 			cnt.m_speed = this.m_mobs[kind].movespeed;
 
-			if((m_enemycount ++) >= 20000)
+			if(m_enemycount >= 19999)
 				m_enemycount = 11;
 		}
 	}
