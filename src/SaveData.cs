@@ -102,8 +102,14 @@ public class SaveData : ISerializable
 
             // Use the BinaryFormatter to serialize the data into the file
             Debug.Log("Writing Information");
-            bFormatter.Serialize(Stream, setctoSave);
-            Stream.Close();
+            try
+            {
+                bFormatter.Serialize(Stream, setctoSave);
+            }
+            finally
+            {
+                Stream.Close();
+            }
         }
 
         // if there were encountered, abort the save operation
@@ -133,8 +139,14 @@ public class SaveData : ISerializable
 
             // Update the tempdata.
             Debug.Log("Reading Data");
-            tempcloth = (SaveData)bFormatter.Deserialize(Stream);
-            Stream.Close();
+            try
+            {
+                tempcloth = (SaveData)bFormatter.Deserialize(Stream);
+            }
+            finally
+            {
+                Stream.Close();
+            }
 
             define._mhp = tempcloth.mhp;
             define._coin = tempcloth.coin;
