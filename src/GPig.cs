@@ -54,17 +54,17 @@ public class GPig : GObject
                 calc_hppoint(m_hitpoint);
                 m_hitpoint = 0;
             }
+        }
 
-            if (m_damagetimer > 0.0f)
+        if (m_damagetimer > 0.0f)
+        {
+            m_damagetimer -= Time.deltaTime;
+            if (m_damagetimer <= 0.0f)
             {
-                m_damagetimer -= Time.deltaTime;
-                if (m_damagetimer <= 0.0f)
-                {
-                    m_damagetimer = 0.0f;
-                    m_spriterender.color.r = m_origincolor[0];
-                    m_spriterender.color.g = m_origincolor[1];
-                    m_spriterender.color.b = m_origincolor[2];
-                }
+                m_damagetimer = 0.0f;
+                m_spriterender.color.r = m_origincolor[0];
+                m_spriterender.color.g = m_origincolor[1];
+                m_spriterender.color.b = m_origincolor[2];
             }
         }
         if(m_pigstate==PigState.Move)
