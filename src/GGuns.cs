@@ -211,7 +211,6 @@ public class GGuns : MonoBehaviour
 		    // Refills the new gun's magazine from the reserve right away, with no reload
 		    // animation.
 		    EndRelode(null);
-		    set_labeltext();
 		    for (int i = 0; i < 5; i++)
 		    {
 			    m_butSwap[i].gameObject.SetActiveRecursively((int)m_type == i ? true : false);
@@ -505,8 +504,8 @@ public class GGuns : MonoBehaviour
             // The handgun always ends with a full magazine, whatever the reserve holds.
             if ((int)m_type == 0)
                 m_bulletlastcount=m_bulletreloadno[0];
-            set_labeltext();
 	    }
+	    set_labeltext();
     }
 
     //총알갯수검사
