@@ -43,7 +43,7 @@ public class BossTarget : MonoBehaviour {
             {
                 m_damagetimer = 0.0f;
                 define.Instance.PlayWave(audio, m_snd);
-                GameObject exp = (GameObject)Instantiate(Resources.Load("prefabs/bloodeft"), transform.position, Quaternion.identity);
+                Instantiate(Resources.Load("prefabs/bloodeft"), transform.position, Quaternion.identity);
             }
         }
         

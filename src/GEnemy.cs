@@ -143,8 +143,8 @@ public class GEnemy : GObject
 		
 		// Only regular enemies switch the collision bone clip to match the playing animation.
 		if(m_bosstype == 0) {
-			EasyMotion2D.SpriteAnimationClip[] clips = EasyMotion2D.SpriteAnimationUtility.GetAnimationClips(m_anim);
-			foreach(EasyMotion2D.SpriteAnimationClip clip in clips)
+			SpriteAnimationClip[] clips = SpriteAnimationUtility.GetAnimationClips(m_anim);
+			foreach(SpriteAnimationClip clip in clips)
 			{
 				if(clip.name.CompareTo(anim)==0) {
 					m_collisioncomponent.basicBoneClip = clip;

@@ -213,7 +213,7 @@ public class GGuns : MonoBehaviour
 		    EndRelode(null);
 		    for (int i = 0; i < 5; i++)
 		    {
-			    m_butSwap[i].gameObject.SetActiveRecursively((int)m_type == i ? true : false);
+			    m_butSwap[i].gameObject.SetActiveRecursively((int)m_type == i);
 		    }
 		    define._curatk = get_atkpoint((int)m_type);
 		    // The handgun shows a separate ammo board and hides the reserve label, since its ammo
@@ -291,7 +291,7 @@ public class GGuns : MonoBehaviour
 		        // Blinks the red flash: it shows on frames where the remaining time in hundredths
 		        // is divisible by 3.
 		        int timer = (int)(m_damage_timer*100.0f);
-                m_flash_red.active = (timer % 3 == 0 ? true : false);
+                m_flash_red.active = timer % 3 == 0;
                 m_damage_timer -= Time.deltaTime;
                 if (m_damage_timer <= 0.0f)
 		        {
@@ -480,7 +480,7 @@ public class GGuns : MonoBehaviour
 			    bulletuse=m_bulletcount;
 		    // Rounds down to whole shots; e.g. 13 reserve rounds on the shotgun (5 per shot) loads
 		    // 10.
-		    m_bulletlastcount=(int)(bulletuse/m_bulletuseno[gt])*m_bulletuseno[gt];
+		    m_bulletlastcount=bulletuse/m_bulletuseno[gt]*m_bulletuseno[gt];
 		    if((int)m_type>0)
 		    {
 			    m_bulletcount-=m_bulletlastcount;

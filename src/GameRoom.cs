@@ -132,23 +132,23 @@ public class GameRoom : MonoBehaviour {
 		//upgrade weapon
 		if(m_panel[1].gameObject.active)
 		{
-			set_ngui_active(m_butUpgradeWeaponZero[0].gameObject, define._upgradGunLv[1] == 0 ? true : false);
-			set_ngui_active(m_butUpgradeWeaponLv[0].gameObject, define._upgradGunLv[1] == 0 ? false : true);
-			set_ngui_active(m_butUpgradeWeaponZero[1].gameObject, define._upgradGunLv[2] == 0 ? true : false);
-			set_ngui_active(m_butUpgradeWeaponLv[1].gameObject, define._upgradGunLv[2] == 0 ? false : true);
-			set_ngui_active(m_butUpgradeWeaponZero[2].gameObject, define._upgradGunLv[3] == 0 ? true : false);
-			set_ngui_active(m_butUpgradeWeaponLv[2].gameObject, define._upgradGunLv[3] == 0 ? false : true);
-			set_ngui_active(m_butUpgradeWeaponZero[3].gameObject, define._upgradGunLv[4] == 0 ? true : false);
-			set_ngui_active(m_butUpgradeWeaponLv[3].gameObject, define._upgradGunLv[4] == 0 ? false : true);
+			set_ngui_active(m_butUpgradeWeaponZero[0].gameObject, define._upgradGunLv[1] == 0);
+			set_ngui_active(m_butUpgradeWeaponLv[0].gameObject, define._upgradGunLv[1] != 0);
+			set_ngui_active(m_butUpgradeWeaponZero[1].gameObject, define._upgradGunLv[2] == 0);
+			set_ngui_active(m_butUpgradeWeaponLv[1].gameObject, define._upgradGunLv[2] != 0);
+			set_ngui_active(m_butUpgradeWeaponZero[2].gameObject, define._upgradGunLv[3] == 0);
+			set_ngui_active(m_butUpgradeWeaponLv[2].gameObject, define._upgradGunLv[3] != 0);
+			set_ngui_active(m_butUpgradeWeaponZero[3].gameObject, define._upgradGunLv[4] == 0);
+			set_ngui_active(m_butUpgradeWeaponLv[3].gameObject, define._upgradGunLv[4] != 0);
 			
 			
 			for(int a = 0;a < 5;a++)
 			{
 				m_upgrad_lv_weapon[a].text = define._upgradGunLv[a].ToString();
 				
-				set_ngui_active(m_upgrad_lv_weapon[a].gameObject, define._upgradGunLv[a] > 0 ? true : false);
+				set_ngui_active(m_upgrad_lv_weapon[a].gameObject, define._upgradGunLv[a] > 0);
 				m_upgrad_master_wapon[a].gameObject.active = 
-					define._upgradGunLv[a] > 30 && m_previdx == 0 ? true : false;
+					define._upgradGunLv[a] > 30 && m_previdx == 0;
 			}
 			
 			for(int a = 0;a < 6;a++)
@@ -177,13 +177,13 @@ public class GameRoom : MonoBehaviour {
 		if(m_panel[2].gameObject.active)
 		{
 			m_upgrad_master_passive[0].gameObject.active = 
-				define._upgradStateLv[0] > 30 && m_previdx == 1 ? true : false;
+				define._upgradStateLv[0] > 30 && m_previdx == 1;
 			m_upgrad_master_passive[1].gameObject.active = 
-				define._upgradStateLv[1] > 30 && m_previdx == 1 ? true : false;
+				define._upgradStateLv[1] > 30 && m_previdx == 1;
 			m_upgrad_master_passive[2].gameObject.active = 
-				define._upgradStateLv[2] > 3 && m_previdx == 1 ? true : false;
+				define._upgradStateLv[2] > 3 && m_previdx == 1;
 			m_upgrad_master_passive[3].gameObject.active = 
-				define._upgradStateLv[3] > 3 && m_previdx == 1 ? true : false;
+				define._upgradStateLv[3] > 3 && m_previdx == 1;
 				
 			for(int a = 0;a < 4;a++)
 			{

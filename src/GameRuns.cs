@@ -493,7 +493,7 @@ public class GameRuns: MonoBehaviour
 				char[] delimiterChars = { '_' };
 				// Column 1 holds underscore-separated id_count pairs; 3_4_7_2 adds four 3s and two
 				// 7s to the spawn list.
-				string[] classId = grid[1,i].Split(delimiterChars,(StringSplitOptions)StringSplitOptions.RemoveEmptyEntries);
+				string[] classId = grid[1,i].Split(delimiterChars,StringSplitOptions.RemoveEmptyEntries);
 				int idcounts = classId.GetLength(0);
 				if (idcounts > 0)
 				{

@@ -27,7 +27,7 @@ public class GameTitleButton : MonoBehaviour
             }
             if (name.CompareTo("butVibrate") == 0)
             {
-                m_checked.isChecked = define._viarate > 0 ? true : false;
+                m_checked.isChecked = define._viarate > 0;
             }
         }
 	}

@@ -23,8 +23,8 @@ public class define
     /// Scale factors against a 480x320 reference layout; they start at 1, and the constructor
     /// recomputes them, so a 960x640 screen gives 2 and 2.
     /// </summary>
-    public static float ratiox = (float)screenwidth / (float)480.0f;
-    public static float ratioy = (float)screenheight / (float)320.0f;
+    public static float ratiox = (float)screenwidth / 480.0f;
+    public static float ratioy = (float)screenheight / 320.0f;
 
     public static int _mhp = 200;
 
@@ -120,10 +120,10 @@ public class define
 
         int es = PlayerPrefs.GetInt("enablesound", 1);
         // Any stored value other than 1 reads as false.
-        _enablesound = (es == 1) ? true : false;
+        _enablesound = es == 1;
 
         int em = PlayerPrefs.GetInt("enablemusic", 1);
-        _enablemusic = (em == 1) ? true : false;
+        _enablemusic = em == 1;
     }
 
     public void read_information()
@@ -168,7 +168,6 @@ public class define
     {
         // The kind is zero-padded to two digits, so kind 3 loads data/landscape03.
         string csvname = string.Format("data/landscape{0:00}", kind);
-        m_csv_landscape = null;
         m_csv_landscape = Resources.Load(csvname) as TextAsset;
 
         string[,] grid = CSVReader.SplitCsvGrid(m_csv_landscape.text);
@@ -249,8 +248,8 @@ public class define
         screenhalfx = Screen.width / 2;
         screenhalfy = Screen.height / 2;
 
-        ratiox = (float)screenwidth / (float)480.0f;
-        ratioy = (float)screenheight / (float)320.0f;
+        ratiox = (float)screenwidth / 480.0f;
+        ratioy = (float)screenheight / 320.0f;
 
         _upgradGunLv[0] = 1;
         _upgradStateLv[0] = 1;
