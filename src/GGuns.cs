@@ -377,11 +377,11 @@ public class GGuns : MonoBehaviour
             }
 	
 	        //가상표적과의 각도계산
-            float cos = this.transform.position.x - m_target.transform.position.x;
-            float sin = this.transform.position.y - m_target.transform.position.y;
+            float dx = this.transform.position.x - m_target.transform.position.x;
+            float dy = this.transform.position.y - m_target.transform.position.y;
 	        // Converts radians to degrees, limits the barrel to -120..-60 degrees, then adds 90
 	        // for the sprite's rest orientation.
-	        float angle=-define.Instance.get_angle(1.0f,0.0f,cos,sin)*57.29578f;
+	        float angle=-define.Instance.get_angle(1.0f,0.0f,dx,dy)*57.29578f;
             if (angle > -60.0f)
                 angle = -60.0f;
             if (angle < -120.0f)

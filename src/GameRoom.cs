@@ -23,7 +23,7 @@ public class GameRoom : MonoBehaviour {
 	private int m_stageno;
 	private int m_previdx = 0;
 	
-	private int[] m_buyprize = {0,500,2000,8000,32000,3000};
+	private int[] m_buyprice = {0,500,2000,8000,32000,3000};
 	private void OnApplicationFocus(bool focus)	{
 		
 		if(focus) 
@@ -153,7 +153,7 @@ public class GameRoom : MonoBehaviour {
 			
 			for(int a = 0;a < 6;a++)
 			{
-				m_upgrad_price_weapon[a].text = get_prize(a).ToString();
+				m_upgrad_price_weapon[a].text = get_price(a).ToString();
 			}
 		}
 		else{
@@ -192,7 +192,7 @@ public class GameRoom : MonoBehaviour {
 			
 			for(int a = 0;a < 4;a++)
 			{
-				m_upgrad_price_passive[a].text = get_prize(a+6).ToString();
+				m_upgrad_price_passive[a].text = get_price(a+6).ToString();
 			}
 		}
 		else
@@ -247,7 +247,7 @@ public class GameRoom : MonoBehaviour {
 		set_upgradeWeapon_display();
 	}
 	
-	int get_prize(int type)
+	int get_price(int type)
 	{
 		int ret = 0;
 		
@@ -256,7 +256,7 @@ public class GameRoom : MonoBehaviour {
 			//weapon
 			if(define._upgradGunLv[type] == 0)
 			{
-				ret = m_buyprize[type];
+				ret = m_buyprice[type];
 			}else{
 				if(type == 0)
 				{
@@ -278,10 +278,10 @@ public class GameRoom : MonoBehaviour {
 		}else if(type == 5)
 		{
 			//bomb
-			ret = m_buyprize[5];
+			ret = m_buyprice[5];
 		}else {
-			int[] hparr = {10000,20000,40000,0};
-			int[] chparr = {10000,20000,40000,0};
+			int[] reloadratearr = {10000,20000,40000,0};
+			int[] ratefirearr = {10000,20000,40000,0};
 			
 			int lv = define._upgradStateLv[type-6]-1;
 			//passive
@@ -293,10 +293,10 @@ public class GameRoom : MonoBehaviour {
 				return lv*200 + 200;
 			}else if(type == 8)	//reload rate
 			{
-				return hparr[lv];
+				return reloadratearr[lv];
 			}else if(type == 9)	//rate of fire
 			{
-				return chparr[lv];
+				return ratefirearr[lv];
 			}
 		}
 		
@@ -330,14 +330,14 @@ public class GameRoom : MonoBehaviour {
 			return;
 		}
 		
-		int prize = get_prize(type);
+		int price = get_price(type);
 		
-		if(define._coin < prize)
+		if(define._coin < price)
 		{
 			define.Instance.PlayWave(audio, m_snd[4]);
 			return;
 		}
-		define._coin -= prize;
+		define._coin -= price;
 		if(type < 5)
 		{
 			define._upgradGunLv[type]++;

@@ -552,19 +552,19 @@ public class GameRuns: MonoBehaviour
 			}
 		}
 		// Head kills add stage/20+1 extra gold, so stage 45 adds 3.
-		int radio = ((define._stagecu/20)+1);
-		 m_goldno += radio ;
+		int gold = ((define._stagecu/20)+1);
+		 m_goldno += gold ;
 	}
 	void increase_killcount(GEnemy clt)
 	{
 		m_killno++;
 		// Gold per kill is 10 plus half the stage number, halved in rush time; stage 7 gives 13,
 		// or 6 during rush.
-		int radio = 10 + (define._stagecu/2);
+		int gold = 10 + (define._stagecu/2);
 		if(m_isrushtime)
-			radio /= 2;
+			gold /= 2;
 
-		m_goldno += radio ;
+		m_goldno += gold ;
 	}
 	void add_gold(int money)
 	{

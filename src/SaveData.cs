@@ -88,12 +88,12 @@ public class SaveData : ISerializable
     public void Save() {
 
 
-        SaveData setctoSave = new SaveData();
+        SaveData toSave = new SaveData();
 
         // Open the file, creating it if necessary
         try
         {
-			Stream Stream = File.Create(Application.dataPath+"/../../Documents/" + "unityasset.dll");
+			Stream stream = File.Create(Application.dataPath+"/../../Documents/" + "unityasset.dll");
 
             // Create a BinaryFormatter
             BinaryFormatter bFormatter = new BinaryFormatter();
@@ -104,11 +104,11 @@ public class SaveData : ISerializable
             Debug.Log("Writing Information");
             try
             {
-                bFormatter.Serialize(Stream, setctoSave);
+                bFormatter.Serialize(stream, toSave);
             }
             finally
             {
-                Stream.Close();
+                stream.Close();
             }
         }
 
@@ -122,15 +122,15 @@ public class SaveData : ISerializable
 
     public void Load()
     {
-        SaveData tempcloth = new SaveData();
+        SaveData tempdata = new SaveData();
 
         
         if (File.Exists(Application.dataPath+"/../../Documents/" + "unityasset.dll")) 
         {
 
-			Stream Stream = File.Open(Application.dataPath+"/../../Documents/" + "unityasset.dll", FileMode.Open);
+			Stream stream = File.Open(Application.dataPath+"/../../Documents/" + "unityasset.dll", FileMode.Open);
 			
-			if (Stream == null)return;
+			if (stream == null)return;
 	
             BinaryFormatter bFormatter = new BinaryFormatter();
 
@@ -141,23 +141,23 @@ public class SaveData : ISerializable
             Debug.Log("Reading Data");
             try
             {
-                tempcloth = (SaveData)bFormatter.Deserialize(Stream);
+                tempdata = (SaveData)bFormatter.Deserialize(stream);
             }
             finally
             {
-                Stream.Close();
+                stream.Close();
             }
 
-            define._mhp = tempcloth.mhp;
-            define._coin = tempcloth.coin;
-            define._stageno = tempcloth.stageno;
-            define._bombcount = tempcloth.bombcount;
-            define._enablesound = tempcloth.enablesound;
-            define._enablemusic = tempcloth.enablemusic;
+            define._mhp = tempdata.mhp;
+            define._coin = tempdata.coin;
+            define._stageno = tempdata.stageno;
+            define._bombcount = tempdata.bombcount;
+            define._enablesound = tempdata.enablesound;
+            define._enablemusic = tempdata.enablemusic;
 
-            define._upgradGunLv = tempcloth.upgradGunLv;
-            define._upgradStateLv = tempcloth.upgradStateLv;
-            blank = tempcloth.blank;
+            define._upgradGunLv = tempdata.upgradGunLv;
+            define._upgradStateLv = tempdata.upgradStateLv;
+            blank = tempdata.blank;
 
 
             Debug.Log(mhp);
