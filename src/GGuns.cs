@@ -381,7 +381,7 @@ public class GGuns : MonoBehaviour
             float dy = this.transform.position.y - m_target.transform.position.y;
 	        // Converts radians to degrees, limits the barrel to -120..-60 degrees, then adds 90
 	        // for the sprite's rest orientation.
-	        float angle=-define.Instance.get_angle(1.0f,0.0f,dx,dy)*57.29578f;
+	        float angle=-define.Instance.get_angle(1.0f,0.0f,dx,dy)*Mathf.Rad2Deg;
             if (angle > -60.0f)
                 angle = -60.0f;
             if (angle < -120.0f)

@@ -83,6 +83,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Rad2Deg = 57.29578f;
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Lerp(float from, float to, float t) { t = Math.Clamp(t, 0f, 1f); return from + (to - from) * t; }
