@@ -20,9 +20,6 @@ public class GObject : MonoBehaviour {
     protected int m_kind = 0;
     protected float m_damagetimer = 0.0f;  //데미지 몹만 
     protected float m_damagestandtimer = 0.0f;
-    /// <summary>
-    /// Per-object ID number.
-    /// </summary>
     protected int m_life = 1;
     protected Vector3 m_velocity=new Vector3();                  //속도(이동벡터)
     public AudioClip[] m_snd;

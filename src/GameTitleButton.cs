@@ -1,11 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// Title-scene buttons forward taps and toggles to the GameTitle object by object name.
+/// </summary>
 public class GameTitleButton : MonoBehaviour
 {
     GameObject m_title;
-    /// <summary>
-    /// Title-scene buttons forward taps and toggles to the GameTitle object by object name.
-    /// </summary>
     UICheckbox m_checked = null;
     public bool m_ischeckbutton = false;
 
