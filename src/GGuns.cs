@@ -200,7 +200,7 @@ public class GGuns : MonoBehaviour
 	    {
 		    // Loaded rounds go back to the reserve, except the handgun's, which are not counted in
 		    // the reserve.
-		    if((int)m_type>0)
+		    if(m_type>GunType.HandGun)
 		    {
 			    m_bulletcount+=m_bulletlastcount;
 		    }
@@ -218,7 +218,7 @@ public class GGuns : MonoBehaviour
 		    define._curatk = get_atkpoint((int)m_type);
 		    // The handgun shows a separate ammo board and hides the reserve label, since its ammo
 		    // is unlimited.
-		    if ((int)m_type == 0)
+		    if (m_type == GunType.HandGun)
 		    {
 			    m_bulletnumboard[0].gameObject.SetActiveRecursively(true);
 			    m_bulletnumboard[1].gameObject.SetActiveRecursively(false);
@@ -358,7 +358,7 @@ public class GGuns : MonoBehaviour
                     int usebullets = m_bulletuseno[(int)m_type];
                     if (m_bulletlastcount < m_bulletreloadno[gt] * m_bulletuseno[gt] && m_bulletcount >= usebullets)
                     {
-                        if ((int)m_type > 0)
+                        if (m_type > GunType.HandGun)
                         {
                             m_bulletcount += m_bulletlastcount;
                         }
@@ -473,7 +473,7 @@ public class GGuns : MonoBehaviour
 	    m_shootting=false;
 	    m_shootsound=false;
 	    int gt=(int)m_type;
-	    if((int)m_type==0 || m_bulletcount>=m_bulletuseno[gt])
+	    if(m_type==GunType.HandGun || m_bulletcount>=m_bulletuseno[gt])
 	    {
 		    int bulletuse=m_bulletuseno[gt]*m_bulletreloadno[gt];
 		    if(bulletuse>m_bulletcount)
@@ -481,7 +481,7 @@ public class GGuns : MonoBehaviour
 		    // Rounds down to whole shots; e.g. 13 reserve rounds on the shotgun (5 per shot) loads
 		    // 10.
 		    m_bulletlastcount=bulletuse/m_bulletuseno[gt]*m_bulletuseno[gt];
-		    if((int)m_type>0)
+		    if(m_type>GunType.HandGun)
 		    {
 			    m_bulletcount-=m_bulletlastcount;
 		    }
@@ -502,7 +502,7 @@ public class GGuns : MonoBehaviour
                 m_animtarget.Play(string.Format("Target{0:00}idle", (int)m_type));
             }
             // The handgun always ends with a full magazine, whatever the reserve holds.
-            if ((int)m_type == 0)
+            if (m_type == GunType.HandGun)
                 m_bulletlastcount=m_bulletreloadno[0];
 	    }
 	    set_labeltext();
@@ -538,9 +538,9 @@ public class GGuns : MonoBehaviour
 		    {
 			    if(m_bulletlastcount<usebullets)
 			    {
-				    if(m_bulletcount >=usebullets || (int)m_type==0)
+				    if(m_bulletcount >=usebullets || m_type==GunType.HandGun)
 				    {
-					    if((int)m_type>0)
+					    if(m_type>GunType.HandGun)
 					    {
 						    // Leftover partial-shot rounds go back to the reserve before
 						    // reloading.
@@ -697,9 +697,9 @@ public class GGuns : MonoBehaviour
 	    // handgun always qualifies.
 	    if(m_bulletlastcount<m_bulletreloadno[gt]*m_bulletuseno[gt])
 	    {
-		    if(m_bulletcount>=usebullets || (int)m_type==0)
+		    if(m_bulletcount>=usebullets || m_type==GunType.HandGun)
 		    {
-			    if((int)m_type>0)
+			    if(m_type>GunType.HandGun)
 			    {
 				    m_bulletcount+=m_bulletlastcount;
 			    }
@@ -739,7 +739,7 @@ public class GGuns : MonoBehaviour
 			    if(m_isreloading==0 && m_chp>0)
 			    {
 				    check_reload();
-				    if((int)m_type==0 || m_bulletlastcount>=m_bulletuseno[(int)m_type])
+				    if(m_type==GunType.HandGun || m_bulletlastcount>=m_bulletuseno[(int)m_type])
 				    {
 					    set_anim(string.Format("Weapon{0:00}", (int)m_type));
 					    m_animtarget.StopAll();
