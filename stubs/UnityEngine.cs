@@ -442,7 +442,7 @@ namespace UnityEngine
 			if (sleeping != null) sleeping.Add(c); else Call(c, "Awake", null);
 		}
 
-		internal static IEnumerable<T> Active<T>() where T : Component
+		internal static T[] Active<T>() where T : Component
 		{
 			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 		}
@@ -576,7 +576,7 @@ namespace UnityEngine
 		/// <summary>Two colliders that start to overlap, one with a Rigidbody, send OnTriggerEnter to both.</summary>
 		static void Triggers()
 		{
-			Collider[] cs = Active<Collider>().ToArray();
+			Collider[] cs = Active<Collider>();
 			contacts.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
 			for (int i = 0; i < cs.Length; i++)
 				for (int j = i + 1; j < cs.Length; j++)
